@@ -149,6 +149,7 @@ public class CustomizationManager : MonoBehaviour
 		guiManager.SkillScrollViews[2].SetActive(true);
 
 		SelectedPlayer = CharactersCustomizePlayerMenu[CharSelected];
+		SelectedPlayer.UpdatePlayerLevel();
 
 		if (SelectedPlayer.PlayerCurrency == "c1")
 		{
@@ -162,9 +163,9 @@ public class CustomizationManager : MonoBehaviour
 		}
 
 		// The table is indexed by the level itself, not by level minus 1. Level 0 and level 1 both
-		// read index 1, giving a multiplier of 2.
+		// read index 1, giving a multiplier of 2, and level 10 reads the last entry.
 		int[] LevelMultiplieds = new int[] {1, 2, 4, 6, 10, 14, 16, 20, 24, 30 };
-		int LevelMultiplied = LevelMultiplieds[SelectedPlayer.PlayerLevel != 0 ? SelectedPlayer.PlayerLevel : 1];
+		int LevelMultiplied = LevelMultiplieds[Mathf.Min(SelectedPlayer.PlayerLevel != 0 ? SelectedPlayer.PlayerLevel : 1, LevelMultiplieds.Length - 1)];
 		// For example, PlayerPrice 100 at level 3 reads multiplier 6, so the upgrade costs 600.
 		int FinalPrice = SelectedPlayer.PlayerPrice * LevelMultiplied;
 
@@ -428,18 +429,18 @@ public class CustomizationManager : MonoBehaviour
 			}
 		}
 
-		// Images are looked up as SkillSelected times 3 plus an offset, with rows starting at 0,
-		// 15 and 30.
+		// Images are looked up as SkillSelected times 3 plus that row's set value at the chosen slot,
+		// with rows starting at 0, 15 and 30.
 		guiManager.SelectedSkillsImages[0].sprite = guiManager.SkillButtonImages[(SkillSelected[0] * 3) +
-																				   SelectedPlayer.SkillASet[0]].
+																				   SelectedPlayer.SkillASet[SkillSelected[0]]].
 																				   GetComponent<Image>().sprite;
 		
 		guiManager.SelectedSkillsImages[1].sprite = guiManager.SkillButtonImages[(SkillSelected[1] * 3) +
-																				   SelectedPlayer.SkillASet[0] + 15].
+																				   SelectedPlayer.SkillBSet[SkillSelected[1]] + 15].
 																				   GetComponentInChildren<Image>().sprite;
 
 		guiManager.SelectedSkillsImages[2].sprite = guiManager.SkillButtonImages[(SkillSelected[2] * 3) +
-																				   SelectedPlayer.SkillASet[0] + 30].
+																				   SelectedPlayer.SkillCSet[SkillSelected[2]] + 30].
 																				   GetComponentInChildren<Image>().sprite;
 
 		// Walks backwards so each index stays valid while children are removed. Destroy takes
@@ -463,8 +464,8 @@ public class CustomizationManager : MonoBehaviour
 
 		// The price is parsed back from the label, so the label must hold a plain integer. The
 		// level sent is the target level, so level 3 sends 4.
-		networkManager.UpgradeProduct("char" + CharPreviewID.ToString(), level, int.Parse(guiManager.SkillUpgradePriceLabel[1].text),
-																			  CharactersCustomizePlayerMenu[CharPreviewID].PlayerCurrency);
+		networkManager.UpgradeProduct("char" + CharSelected.ToString(), level, int.Parse(guiManager.SkillUpgradePriceLabel[1].text),
+																			  CharactersCustomizePlayerMenu[CharSelected].PlayerCurrency);
 	}
 
 	/// <summary>

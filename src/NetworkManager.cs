@@ -358,6 +358,7 @@ public class NetworkManager : MonoBehaviour
   void OnDisconnect(SocketIOEvent e)
   {
     initialized = false;
+    socialRequested = false;
     guiManager.Loading(false);
   }
 

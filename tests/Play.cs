@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using SocketIO;
+using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -10,6 +13,8 @@ using Xunit;
 public abstract class Play
 {
     protected const string PlayerData = "recv update-player-data {\"cur1\":120,\"cur2\":7,\"trop\":30,\"nick\":\"Ana\",\"email\":\"\",\"char\":1,\"unif\":2,\"boot\":1,\"sk1\":0,\"sk2\":1,\"sk3\":2}";
+
+    protected const string MatchStart = "recv match-start {\"i\":\"u2\",\"m\":\"bo@x.io\",\"n\":\"Bo\",\"c\":2,\"u\":1,\"b\":0}";
 
     private readonly StringWriter screen = new StringWriter();
 
@@ -22,7 +27,14 @@ public abstract class Play
 
     protected static GUIManager Gui => GUIManager.instance;
 
-    protected static string Id => UnityEngine.SystemInfo.deviceUniqueIdentifier;
+    protected static CustomizationManager Custom => CustomizationManager.instance;
+
+    protected static MatchManager Match => MatchManager.instance;
+
+    protected static string Id => SystemInfo.deviceUniqueIdentifier;
+
+    /// <summary>The last event sent to the server.</summary>
+    protected static SocketIOEvent LastSent => Engine.Live.OfType<SocketIOComponent>().First().Sent.Last();
 
     protected string Shown => screen.ToString();
 

@@ -65,9 +65,7 @@ namespace UnityEngine
         public static void Frame()
         {
             frame++;
-            List<MonoBehaviour> toStart = starting.ToList();
-            starting.Clear();
-            toStart.ForEach(b => Call(b, "Start"));
+            StartCopies();
             foreach (MonoBehaviour behaviour in Live.ToList())
                 Call(behaviour, "Update");
             foreach (Routine routine in routines.Where(r => r.wake <= frame).ToList())
@@ -75,6 +73,14 @@ namespace UnityEngine
                 if (routines.Contains(routine))
                     Step(routine);
             }
+            StartCopies();
+        }
+
+        private static void StartCopies()
+        {
+            List<MonoBehaviour> toStart = starting.ToList();
+            starting.Clear();
+            toStart.ForEach(b => Call(b, "Start"));
         }
 
         /// <summary>Runs frames until that much game time has passed.</summary>
