@@ -42,8 +42,8 @@ public static class Scene
         objects = new List<GameObject>();
 
         var gui = New("GUIManager").AddComponent<GUIManager>();
-        New("FriendsParentContent").AddComponent<RectTransform>();
-        gui.FriendsParentContent = objects.Last();
+        gui.FriendsParentContent = New("FriendsParentContent");
+        gui.FriendsParentContent.AddComponent<RectTransform>();
         gui.FriendType0Prefab = Friend("FriendType0");
         gui.FriendType1Prefab = Friend("FriendType1");
         gui.FriendType3Prefab = Friend("FriendType3");
@@ -113,8 +113,9 @@ public static class Scene
             button.productId = "football_clash_pack_" + pack;
             button.onPurchaseComplete = store.Fulfill;
         }
-        New("NetworkManager").AddComponent<SocketIOComponent>();
-        objects.Last().AddComponent<NetworkManager>();
+        GameObject network = New("NetworkManager");
+        network.AddComponent<SocketIOComponent>();
+        network.AddComponent<NetworkManager>();
         return objects;
     }
 
@@ -207,8 +208,10 @@ public static class Scene
                 Engine.Live.OfType<SocketIOComponent>().First().Receive(message[0], new JSONObject(message.Length > 1 ? message[1] : "{}"));
                 return true;
             case "joystick":
+                if (args.Length != 2)
+                    return false;
                 UltimateJoystick.GetJoystick("Joystick").Touch(Number(args[0]), Number(args[1]));
-                return args.Length == 2;
+                return true;
             case "touch":
                 Touch(rest == null ? 1 : int.Parse(rest));
                 return true;
