@@ -110,7 +110,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Print("exception " + e.GetType().Name + ": " + e.Message);
+                Report(e);
                 return null;
             }
         }
@@ -138,13 +138,19 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Print("exception " + e.GetType().Name + ": " + e.Message);
+                Report(e);
                 more = false;
             }
             if (!more)
                 routines.Remove(routine);
             else
                 routine.wake = frame + (routine.body.Current is WaitForSeconds wait ? Frames(wait.seconds) : 1);
+        }
+
+        /// <summary>Prints a script's exception, as the engine's console does.</summary>
+        private static void Report(Exception e)
+        {
+            Print("exception " + e.GetType().Name + ": " + e.Message);
         }
 
         internal static void Print(string line)
