@@ -37,7 +37,7 @@
  		AdColony.Ads.Configure(adColony_AppID, null, new string[] {adColony_ZoneID });	
  
  		//Setup the onRequestInterstitial captures
- 		AdColony.Ads.OnRequestInterstitial += (AdColony.InterstitialAd ad) => _ad = ad;
+ 		AdColony.Ads.OnRequestInterstitial += OnRequestInterstitial;
  
  		//prepare ad
  		interstitial = new InterstitialAd(adUnitId); 
@@ -45,10 +45,19 @@
  		interstitial.LoadAd(request);
  	}
  
+ 	void OnRequestInterstitial (AdColony.InterstitialAd ad) {
+ 		_ad = ad;
+ 	}
+ 
+ 	void OnDestroy () {
+ 		AdColony.Ads.OnRequestInterstitial -= OnRequestInterstitial;
+ 	}
+ 
  	void LoadAds () {
  		AdColony.Ads.RequestInterstitialAd(adColony_ZoneID);
  
  		//load new admob  
+ 		interstitial.Destroy();
  		interstitial = new InterstitialAd(adUnitId); 
  		AdRequest request = new AdRequest.Builder().Build();
  		interstitial.LoadAd(request);

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 using UnityEngine.UI;
@@ -222,6 +223,10 @@ public class NetworkManager : MonoBehaviour
   void OnFriendDisconnect(SocketIOEvent e)
   {
      int index = guiManager.friendUniqs.IndexOf(e.data["i"].ToString().Replace("\"", string.Empty));
+     if(index == -1)
+     {
+        return;
+     }
      guiManager.friendObjects[index].GetComponent<FriendsLabelManager>().AvatarImg.color = Color.red;
      guiManager.friendObjects[index].GetComponent<FriendsLabelManager>().MatchButton.interactable = false;
   }
@@ -229,6 +234,10 @@ public class NetworkManager : MonoBehaviour
   void OnFriendConnect(SocketIOEvent e)
   {
      int index = guiManager.friendUniqs.IndexOf(e.data["i"].ToString().Replace("\"", string.Empty));
+     if(index == -1)
+     {
+        return;
+     }
      guiManager.friendObjects[index].GetComponent<FriendsLabelManager>().AvatarImg.color = Color.green;
      guiManager.friendObjects[index].GetComponent<FriendsLabelManager>().MatchButton.interactable = true;
   }
@@ -337,20 +346,20 @@ public class NetworkManager : MonoBehaviour
 
   void OnMovePlayer(SocketIOEvent e)
   {
-    matchManager.hHome = float.Parse(e.data["hH"].ToString().Replace("\"", string.Empty));
-    matchManager.vHome = float.Parse(e.data["vH"].ToString().Replace("\"", string.Empty));
+    matchManager.hHome = float.Parse(e.data["hH"].ToString().Replace("\"", string.Empty), CultureInfo.InvariantCulture);
+    matchManager.vHome = float.Parse(e.data["vH"].ToString().Replace("\"", string.Empty), CultureInfo.InvariantCulture);
 
-    matchManager.hAway = float.Parse(e.data["hA"].ToString().Replace("\"", string.Empty));
-    matchManager.vAway = float.Parse(e.data["vA"].ToString().Replace("\"", string.Empty));
+    matchManager.hAway = float.Parse(e.data["hA"].ToString().Replace("\"", string.Empty), CultureInfo.InvariantCulture);
+    matchManager.vAway = float.Parse(e.data["vA"].ToString().Replace("\"", string.Empty), CultureInfo.InvariantCulture);
 
     matchManager.MovePlayers();
   }
 
   void OnMoveBall(SocketIOEvent e)
   {
-     float x = float.Parse(e.data["x"].ToString().Replace("\"", string.Empty));
-     float y = float.Parse(e.data["y"].ToString().Replace("\"", string.Empty));
-     float z = float.Parse(e.data["z"].ToString().Replace("\"", string.Empty));
+     float x = float.Parse(e.data["x"].ToString().Replace("\"", string.Empty), CultureInfo.InvariantCulture);
+     float y = float.Parse(e.data["y"].ToString().Replace("\"", string.Empty), CultureInfo.InvariantCulture);
+     float z = float.Parse(e.data["z"].ToString().Replace("\"", string.Empty), CultureInfo.InvariantCulture);
          
      matchManager.MoveBall(x,y,z);
   }
@@ -412,7 +421,7 @@ public class NetworkManager : MonoBehaviour
   {
     guiManager.DisableNameSelection();
 
-    string playerName = guiManager.NickLabel.text.Replace("\"", "'");
+    string playerName = guiManager.NickLabel.text.Replace("\\", "\\\\").Replace("\"", "'");
     if(playerName == string.Empty)
     {
        playerName = "Anonymous-" + deviceUniqueID.Substring(0,5);
@@ -426,7 +435,7 @@ public class NetworkManager : MonoBehaviour
   public void UpdatePlayerEmail()
   {
     guiManager.EmailWarning.text = string.Empty;
-    socket.Emit("update-player-email", new JSONObject(string.Format("{{\"m\":\"{0}\"}}", guiManager.MailLabel.text)));
+    socket.Emit("update-player-email", new JSONObject(string.Format("{{\"m\":\"{0}\"}}", guiManager.MailLabel.text.Replace("\\", "\\\\").Replace("\"", "\\\""))));
   }
 
   public void InviteFriend()
@@ -438,7 +447,7 @@ public class NetworkManager : MonoBehaviour
   public void SearchFriend()
   {
     guiManager.SearchWarning.text = string.Empty;
-    socket.Emit("search-friend", new JSONObject(string.Format("{{\"m\":\"{0}\"}}", guiManager.SearchFriendInput.text)));
+    socket.Emit("search-friend", new JSONObject(string.Format("{{\"m\":\"{0}\"}}", guiManager.SearchFriendInput.text.Replace("\\", "\\\\").Replace("\"", "\\\""))));
   }
 
   public void UpdateSocial()
@@ -550,12 +559,12 @@ public class NetworkManager : MonoBehaviour
 
   public void RequestMovement(float h, float v)
   {
-    socket.Emit("request-movement", new JSONObject(string.Format("{{\"h\":{0}, \"v\":{1}}}", h, v)));
+    socket.Emit("request-movement", new JSONObject(string.Format(CultureInfo.InvariantCulture, "{{\"h\":{0}, \"v\":{1}}}", h, v)));
   }
 
   public void BallImpulse(float h, float v)
   {
-    socket.Emit("ball-impulse", new JSONObject(string.Format("{{\"x\":{0}, \"y\":{1}}}", h, v)));
+    socket.Emit("ball-impulse", new JSONObject(string.Format(CultureInfo.InvariantCulture, "{{\"x\":{0}, \"y\":{1}}}", h, v)));
   }
 
   public void ShootRequest()

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -66,6 +67,26 @@ public class MatchTests : Play
         Run("recv goal {\"h\":1,\"a\":0}", "recv timer-update {\"t\":75}");
         Assert.Equal(new[] { "1 - 0", "01", "00", "01:15" }, new[] { Gui.ScoreLabel.text, Gui.EndMatchPlayerHomeScoreLabel.text, Gui.EndMatchPlayerAwayScoreLabel.text, Gui.TimerLabel.text });
         Assert.True(Gui.Panels[17].activeSelf);
+    }
+
+    [Fact]
+    public void MovementKeepsDecimalPointsOnADeviceThatWritesDecimalCommas()
+    {
+        CultureInfo device = CultureInfo.CurrentCulture;
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            string shown = Run(PlayerData, MatchStart, "wait 2", "joystick 1 0.5", "recv move-player {\"hH\":0.5,\"vH\":2,\"hA\":-1,\"vA\":0}");
+            Assert.Contains("emit request-movement {\"h\":0.08,\"v\":0.04}", shown);
+            Assert.Equal(0.5f, Match.PlayerHomeObject.transform.position.z);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = device;
+        }
     }
 
     [Fact]

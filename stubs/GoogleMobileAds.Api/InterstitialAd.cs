@@ -40,5 +40,10 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Engine.Print("ad AdMob " + adUnitId);
         }
+
+        public void Destroy()
+        {
+            loaded = false;
+        }
     }
 }
