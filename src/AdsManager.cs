@@ -30,7 +30,7 @@
  		InitializeAds ();
  	}
  
- 	#region Mend Adjusment
+ 	#region loading
  	void InitializeAds () {
  		// This only configures AdColony. Its first ad is requested in LoadAds, so _ad stays null
  		// until the first reload.
