@@ -164,10 +164,10 @@ public class CustomizationManager : MonoBehaviour
 
 		// The table is indexed by the level itself, not by level minus 1. Level 0 and level 1 both
 		// read index 1, giving a multiplier of 2, and level 10 reads the last entry.
-		int[] LevelMultiplieds = new int[] {1, 2, 4, 6, 10, 14, 16, 20, 24, 30 };
-		int LevelMultiplied = LevelMultiplieds[Mathf.Min(SelectedPlayer.PlayerLevel != 0 ? SelectedPlayer.PlayerLevel : 1, LevelMultiplieds.Length - 1)];
+		int[] LevelMultipliers = new int[] {1, 2, 4, 6, 10, 14, 16, 20, 24, 30 };
+		int LevelMultiplier = LevelMultipliers[Mathf.Min(SelectedPlayer.PlayerLevel != 0 ? SelectedPlayer.PlayerLevel : 1, LevelMultipliers.Length - 1)];
 		// For example, PlayerPrice 100 at level 3 reads multiplier 6, so the upgrade costs 600.
-		int FinalPrice = SelectedPlayer.PlayerPrice * LevelMultiplied;
+		int FinalPrice = SelectedPlayer.PlayerPrice * LevelMultiplier;
 
 		guiManager.SkillUpgradePriceLabel[0].text = FinalPrice.ToString();
 		guiManager.SkillUpgradePriceLabel[1].text = FinalPrice.ToString();
