@@ -384,8 +384,7 @@ public class NetworkManager : MonoBehaviour
     int time = int.Parse(e.data["t"].ToString().Replace("\"", string.Empty));
     string min = Mathf.Floor(time / 60).ToString("00");
     string sec = (time % 60).ToString("00");
-    string timeTxt = min + ":" + sec;
-    guiManager.TimerLabel.text = timeTxt;
+    guiManager.TimerLabel.text = min + ":" + sec;
   }
 
   void OnPerformShoot(SocketIOEvent e)
