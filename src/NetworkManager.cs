@@ -389,16 +389,16 @@ public class NetworkManager : MonoBehaviour
 
   void OnPerformShoot(SocketIOEvent e)
   {
-     bool side = false;
+     bool isPlayerHome = false;
      if(e.data["p"].ToString().Replace("\"", string.Empty) == "home")
      {
-        side = true;
+        isPlayerHome = true;
      }
      else
      {
-        side = false;
+        isPlayerHome = false;
      }
-     matchManager.PerformShoot(side);
+     matchManager.PerformShoot(isPlayerHome);
   }
 
   void OnRequestInviteMatch(SocketIOEvent e)
