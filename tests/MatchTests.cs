@@ -2,7 +2,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 13-16: matchmaking, playing and ending a match, the ads after it.</summary>
+/// <summary>Matchmaking, playing and ending a match, the ads after it.</summary>
 public class MatchTests : Play
 {
     private static CharacterCustomize Model(GameObject side) => side.transform.GetChild(0).GetComponent<CharacterCustomize>();

@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 8-12: menu tabs, characters, skills, kits and boots, the shop.</summary>
+/// <summary>Menu tabs, characters, skills, kits and boots, the shop.</summary>
 public class MenuTests : Play
 {
     private static int OnButton(GameObject[] buttons) => Array.FindIndex(buttons, b => b.activeSelf);

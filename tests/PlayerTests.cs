@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-3 and 17: signing in, creating a player, registering an email, disconnecting.</summary>
+/// <summary>Signing in, creating a player, registering an email, disconnecting.</summary>
 public class PlayerTests : Play
 {
     [Fact]

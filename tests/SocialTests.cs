@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 4-7: finding players, the friend list, friend requests and friendly match invites.</summary>
+/// <summary>Finding players, the friend list, friend requests and friendly match invites.</summary>
 public class SocialTests : Play
 {
     private const string Online = "recv social-add {\"t\":1,\"i\":\"u2\",\"n\":\"Bo\",\"tr\":\"55\",\"o\":1}";
